@@ -71,8 +71,8 @@ namespace BackupTool.Model
 
         /// <summary>
         /// Columns are read by position, so the query must return them in this order: UID, PPS id,
-        /// PPS start date, patient id, three name parts, study date, study time, column 9 and image
-        /// count.
+        /// PPS start date, patient id, three name parts, study date, study time, accession number
+        /// and image count.
         /// </summary>
         public ObservableCollection<Study> GetStudyList(string queryString)
         {                        
@@ -152,9 +152,7 @@ namespace BackupTool.Model
                     }
 
                     obj.StudyTime = studyTime == null ? string.Empty : string.Format("{0:HH:mm:ss}", studyTime);
-                    // PatientNamePhono is overwritten by column 9 after the name join has used the
-                    // column 6 value.
-                    obj.PatientNamePhono = dataRow[9] == DBNull.Value ? string.Empty : dataRow[9].ToString();
+                    obj.AccessionNo = dataRow[9] == DBNull.Value ? string.Empty : dataRow[9].ToString();
                     obj.ImageCount = dataRow[10] == DBNull.Value ? 0 : Convert.ToInt32(dataRow[10]);
 
                     studyCollection.Add(obj);
@@ -409,6 +407,7 @@ namespace BackupTool.Model
 
                 //write datatable to xml file
                 patientTable.WriteXml(filePath, XmlWriteMode.WriteSchema);
+                ds.Tables.Remove(patientTable);
             }
             catch (Exception)
             {
