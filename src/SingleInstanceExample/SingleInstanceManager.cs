@@ -52,6 +52,16 @@ namespace SingleInstanceExample
             // 二つ目以降の引数はいらない (多重起動防止処理を終了)
             return false;
         }
+
+        /// <summary>
+        /// A second start is handed here; the open dialog is restored and brought forward.
+        /// </summary>
+        protected override void OnStartupNextInstance(
+            StartupNextInstanceEventArgs eventArgs)
+        {
+            base.OnStartupNextInstance(eventArgs);
+            Application.Activate();
+        }
     }
 
 }
