@@ -45,6 +45,9 @@ namespace BackupTool
             base.OnStartup(e);            
             // The role must be set through SetRole before Run, because it is read here at startup.
             var backupModelObj = new BackupItemModel(role);            
+            // The dialog is closed, or never opened when setup failed; with no window left open
+            // the application would otherwise keep running.
+            Shutdown();
         }
 
         protected override void OnExit(ExitEventArgs e)

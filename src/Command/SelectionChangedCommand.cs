@@ -69,13 +69,14 @@ namespace BackupTool.Command
             ICommand oldCommand = e.OldValue as ICommand;
             ICommand newCommand = e.NewValue as ICommand;
 
-            // Only the first non-null command is wired; replacing or clearing it later adds no new
-            // handler and leaves the first one attached.
-            if (oldCommand != null || newCommand == null) return;
+            // One handler is attached while a command is bound; it runs the command bound now.
+            if (oldCommand != null) uiElement.SelectionChanged -= ExecuteBoundCommand;
+            if (newCommand != null) uiElement.SelectionChanged += ExecuteBoundCommand;
+        }
 
-            // The lambda captures the command, so the Selector keeps it alive for as long as the
-            // control lives.
-            uiElement.SelectionChanged += (o, a) => newCommand.Execute(a);
+        private static void ExecuteBoundCommand(object sender, SelectionChangedEventArgs e)
+        {
+            ((ICommand)((Selector)sender).GetValue(BindProperty)).Execute(e);
         }
     }
 }

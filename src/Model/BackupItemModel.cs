@@ -7,6 +7,7 @@ using System.IO;
 using BackupTool.View;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.Xml.Serialization;
 using BackupTool.ViewModel;
 using Ionic.Zip;
@@ -208,9 +209,8 @@ namespace BackupTool.Model
         }
 
         /// <summary>
-        /// Does the whole setup and then blocks in ShowDialog until the dialog closes. Any
-        /// exception during setup is swallowed, so a missing settings file leaves the dialog
-        /// unopened with no message.
+        /// Does the whole setup and then blocks in ShowDialog until the dialog closes. An
+        /// exception during setup, such as a missing settings file, is shown in a message.
         /// </summary>
         public BackupItemModel(string role)
         {
@@ -236,6 +236,7 @@ namespace BackupTool.Model
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
 
 
@@ -243,16 +244,17 @@ namespace BackupTool.Model
 
         /// <summary>
         /// On any failure, such as a missing or malformed file, the exception is swallowed and
-        /// DeserializedObject stays null. The stream is not closed on that path.
+        /// DeserializedObject stays null.
         /// </summary>
         private void DeSerializeBackupSettingsXML()
         {
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(BackupToolDomainExtenderSetting));
-                FileStream fs = new FileStream(_applicationRootPath + "\\Bin\\Platform\\Applications\\Plugins\\DomainExtenders\\BackupDomainExtender\\BackupToolDomainExtenderSetting.xml", FileMode.Open);
-                DeserializedObject = (BackupToolDomainExtenderSetting)serializer.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(_applicationRootPath + "\\Bin\\Platform\\Applications\\Plugins\\DomainExtenders\\BackupDomainExtender\\BackupToolDomainExtenderSetting.xml", FileMode.Open))
+                {
+                    DeserializedObject = (BackupToolDomainExtenderSetting)serializer.Deserialize(fs);
+                }
             }
             catch (Exception ex)
             {
@@ -282,23 +284,26 @@ namespace BackupTool.Model
             PlatformSetting platformSetting = new PlatformSetting();
             LocalizeDictionary localizeDictionary = new LocalizeDictionary();
             XmlSerializer serializer = new XmlSerializer(typeof(PlatformSetting));
-            TextReader reader = new StreamReader(_applicationRootPath + "\\Config\\System\\Platform\\System\\Platform\\PlatformSetting.xml");
-            platformSetting = (PlatformSetting)serializer.Deserialize(reader);
-            reader.Close();
+            using (TextReader reader = new StreamReader(_applicationRootPath + "\\Config\\System\\Platform\\System\\Platform\\PlatformSetting.xml"))
+            {
+                platformSetting = (PlatformSetting)serializer.Deserialize(reader);
+            }
             String filePath = _applicationRootPath + "\\Config\\System\\Platform\\System\\Language\\" + platformSetting.Locale + "\\BackupDomainExtender.xml";
             FileStream fs = null;
             XmlSerializer localizedSerializer = null;
-            fs = new FileStream(filePath, FileMode.Open);
-            localizedSerializer = new XmlSerializer(typeof(LocalizeDictionary));
-            localizeDictionary = (LocalizeDictionary)localizedSerializer.Deserialize(fs);
-            fs.Close();
+            using (fs = new FileStream(filePath, FileMode.Open))
+            {
+                localizedSerializer = new XmlSerializer(typeof(LocalizeDictionary));
+                localizeDictionary = (LocalizeDictionary)localizedSerializer.Deserialize(fs);
+            }
             return localizeDictionary;
         }
         /// <summary>
         /// Writes one archive holding either a single file or a directory under its own name. It
-        /// returns 0 on success and -1 on any failure, and the callers here ignore the result.
+        /// returns 0 on success and -1 on any failure, which is recorded in FilesNotCopied; the
+        /// callers keep the copied folder then.
         /// </summary>
-        private static long CompressFileToZip(string zipfilepath, string file)
+        private long CompressFileToZip(string zipfilepath, string file)
         {
             try
             {
@@ -323,6 +328,7 @@ namespace BackupTool.Model
             }
             catch (Exception ex)
             {
+                FilesNotCopied.Add(zipfilepath + "-" + ex.Message.ToString());
                 return -1;
             }
 
@@ -356,8 +362,8 @@ namespace BackupTool.Model
 
             try
             {
-                DirectoryInfo existingDir = new DirectoryInfo(DeserializedObject.WorkFolder);
-                if (existingDir.Exists)
+                // Directory.Exists is false for an empty or malformed path, which gets the message.
+                if (Directory.Exists(DeserializedObject.WorkFolder))
                 {
                     // If nothing is checked but the folder exists, nothing runs and the controls
                     // are not re-enabled here.
@@ -554,14 +560,14 @@ namespace BackupTool.Model
                 ImageFileCopy(item.IrsFileName, pastImageSubfolderPath);
 
                 //Zip the study folder
-                CompressFileToZip(studyIDPath + ".zip", studyIDPath);
                 //Delete the study folder.
-                Directory.Delete(studyIDPath, true);
+                if (CompressFileToZip(studyIDPath + ".zip", studyIDPath) == 0)
+                    Directory.Delete(studyIDPath, true);
             }
             // Zipped only after all the studies, because each study adds its XML to this folder.
-            CompressFileToZip(studyPath + ".zip", studyPath);
             //Delete the study folder.
-            Directory.Delete(studyPath, true);
+            if (CompressFileToZip(studyPath + ".zip", studyPath) == 0)
+                Directory.Delete(studyPath, true);
         }
 
         /// <summary>
@@ -904,8 +910,8 @@ namespace BackupTool.Model
 
                 if (Directory.Exists(workFolderPath))
                 {
-                    CompressFileToZip(path, workFolderPath);
-                    Directory.Delete(workFolderPath, true);
+                    if (CompressFileToZip(path, workFolderPath) == 0)
+                        Directory.Delete(workFolderPath, true);
 
                 }
             }
@@ -932,8 +938,8 @@ namespace BackupTool.Model
                 path = workFolderPath + ".zip";
                 if (Directory.Exists(workFolderPath))
                 {
-                    CompressFileToZip(path, workFolderPath);
-                    Directory.Delete(workFolderPath, true);
+                    if (CompressFileToZip(path, workFolderPath) == 0)
+                        Directory.Delete(workFolderPath, true);
 
                 }
 
@@ -952,8 +958,8 @@ namespace BackupTool.Model
                     path = workFolderPath + ".zip";
                     if (Directory.Exists(workFolderPath))
                     {
-                        CompressFileToZip(path, workFolderPath);
-                        Directory.Delete(workFolderPath, true);
+                        if (CompressFileToZip(path, workFolderPath) == 0)
+                            Directory.Delete(workFolderPath, true);
 
 
                     }
@@ -991,6 +997,9 @@ namespace BackupTool.Model
         public void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             IsInProgress = false;
+            // A section that threw ended the run; its error is reported with the files not copied.
+            if (e.Error != null)
+                FilesNotCopied.Add(e.Error.Message);
             string fileNotCopied = string.Join(Environment.NewLine, FilesNotCopied);
             if (!String.IsNullOrEmpty(fileNotCopied))
                 MessageBox.Show(fileNotCopied, ItemViewViewModel.MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -1038,7 +1047,7 @@ namespace BackupTool.Model
         /// <summary>
         /// Each CSV line is read as type,path. "f" adds one file, and "d" adds a folder
         /// recursively. Any path containing "Hippa" gathers the HIPPA log files instead. A line
-        /// without a comma throws and ends that CSV; the reader is then left open.
+        /// without a comma throws and ends that CSV; the reader is closed either way.
         /// </summary>
         public void GetCSVFileNames(string csvFolderPath, string type)
         {
@@ -1052,9 +1061,10 @@ namespace BackupTool.Model
 
             foreach (FileInfo csv in CSVFile)//multiple csv may exist in different directory, end EOF will be specified to csv file
             {
+                StreamReader readCSV = null;
                 try
                 {
-                    StreamReader readCSV = new StreamReader(csv.FullName);
+                    readCSV = new StreamReader(csv.FullName);
                     while (readCSV.EndOfStream != true)
                     {
                         strLine1 = readCSV.ReadLine();
@@ -1111,10 +1121,14 @@ namespace BackupTool.Model
                             }
                         }
                     }
-                    readCSV.Dispose();
                 }
                 catch (Exception ex)
                 {
+                }
+                finally
+                {
+                    if (readCSV != null)
+                        readCSV.Dispose();
                 }
             }
         }
@@ -1162,8 +1176,8 @@ namespace BackupTool.Model
         }
         /// <summary>
         /// Recursive like AddAllFiletoList, but keeps only files whose name starts with yyyyMMdd
-        /// before the first '_'. Files starting with "cpf" are skipped. Only IOException is caught,
-        /// so a name that does not parse as a date throws out of this method.
+        /// before the first '_'. Files starting with "cpf", and files whose name does not start with
+        /// such a date, are skipped.
         /// </summary>
         public void AddAllFiletoListFilter(string source, string relativePath)
         {
@@ -1183,6 +1197,8 @@ namespace BackupTool.Model
                     {
                         sourceFileName = destfilename.Split('_');
                         sourceFileDate = sourceFileName.First();
+                        if (sourceFileDate.Length < 8 || !DateTime.TryParseExact(sourceFileDate.Substring(0, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
+                            continue;
                         year = Convert.ToInt16(sourceFileDate.Substring(0, 4));
                         month = Convert.ToInt16(sourceFileDate.Substring(4, 2));
                         date = Convert.ToInt16(sourceFileDate.Substring(6, 2));
@@ -1272,6 +1288,8 @@ namespace BackupTool.Model
                             destfilename = filePath.Last();
                             sourceFileName = destfilename.Split('_');
                             sourceFileDate = sourceFileName.First();
+                            if (sourceFileDate.Length < 8 || !DateTime.TryParseExact(sourceFileDate.Substring(0, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
+                                continue;
                             year = Convert.ToInt16(sourceFileDate.Substring(0, 4));
                             month = Convert.ToInt16(sourceFileDate.Substring(4, 2));
                             date = Convert.ToInt16(sourceFileDate.Substring(6, 2));
@@ -1313,33 +1331,41 @@ namespace BackupTool.Model
 
                 foreach (FileInformation File in FileList)
                 {
-                    string[] spath = File.Sourcepath.Split('\\');
-                    string name = spath.Last();
-                    // If the relative path includes the file name, it is stripped. Otherwise a
-                    // separator is added. For example, "Config\a.xml" gives "Config\", and "Logs"
-                    // gives "Logs\".
-                    relativePath = File.RelativePath.Contains(name) ? File.RelativePath.Replace(name, "") : File.RelativePath + "\\";
-                    string destfilepath = destinationpath + "\\" + relativePath;
-
-                    if (!Directory.Exists(destfilepath))
-                        Directory.CreateDirectory(destfilepath);
-
-                    string destfilename = destfilepath + name;
-
-                    if (System.IO.File.Exists(File.Sourcepath))
+                    // A file that fails is recorded and the loop goes on with the next one.
+                    try
                     {
-                        sourcepath = File.Sourcepath;
-                        System.IO.File.Copy(File.Sourcepath, destfilename, true);
+                        string[] spath = File.Sourcepath.Split('\\');
+                        string name = spath.Last();
+                        // If the relative path includes the file name, it is stripped. Otherwise a
+                        // separator is added. For example, "Config\a.xml" gives "Config\", and "Logs"
+                        // gives "Logs\".
+                        relativePath = File.RelativePath.Contains(name) ? File.RelativePath.Replace(name, "") : File.RelativePath + "\\";
+                        string destfilepath = destinationpath + "\\" + relativePath;
 
+                        if (!Directory.Exists(destfilepath))
+                            Directory.CreateDirectory(destfilepath);
+
+                        string destfilename = destfilepath + name;
+
+                        if (System.IO.File.Exists(File.Sourcepath))
+                        {
+                            sourcepath = File.Sourcepath;
+                            System.IO.File.Copy(File.Sourcepath, destfilename, true);
+
+                        }
+                        else
+                        {
+                            FilesNotCopied.Add(File.Sourcepath + "-FileNotFound");
+                        }
+
+                        // Counts both copied and missing files, so the bar moves for every listed
+                        // entry.
+                        Value += 1;
                     }
-                    else
+                    catch (Exception ex)
                     {
-                        FilesNotCopied.Add(File.Sourcepath + "-FileNotFound");
+                        FilesNotCopied.Add(File.Sourcepath + "-" + ex.Message.ToString());
                     }
-
-                    // Counts both copied and missing files, so the bar moves for every listed
-                    // entry.
-                    Value += 1;
                 }
 
             }

@@ -560,9 +560,8 @@ namespace BackupTool.Model
                 {
                     foreach (DataColumn col in outTable.Columns)
                     {
-                        // Key values must convert to Int32, or the loop stops at the first failure
-                        // and returns the partial table.
-                        if (col.ColumnName == searchKey)
+                        // A row with no key value adds no key.
+                        if (col.ColumnName == searchKey && row[col] != DBNull.Value)
                         {
                             keyValue.Add(Convert.ToInt32(row[col]));
                         }

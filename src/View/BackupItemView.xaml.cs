@@ -19,18 +19,18 @@ namespace BackupTool.View
 
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Remembers the last key pressed so Closing can tell whether Alt+F4 started the close.
-            key = e.Key;
+            // Remembers the last key pressed with Alt (Key.None for any other key) so Closing can
+            // tell whether Alt+F4 started the close.
+            key = e.SystemKey;
         }
 
         /// <summary>
-        /// Key.System is what WPF reports for keys pressed with Alt, so any close that follows such
-        /// a key is cancelled.
+        /// SystemKey is F4 only when F4 was pressed with Alt, so only that close is cancelled.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             //「Alt」+「F4」が押された
-            if (key == Key.System)
+            if (key == Key.F4)
             {
                 //キーバッファクリア
                 key = Key.None;

@@ -900,7 +900,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _setting = value;
-                base.OnPropertyChanged("Options");
+                base.OnPropertyChanged("Setting");
             }
         }
 
@@ -910,7 +910,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _settingFontName = value;
-                base.OnPropertyChanged("OptionsFontname");
+                base.OnPropertyChanged("SettingFontname");
             }
         }
 
@@ -920,7 +920,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _settingFontSize = value;
-                base.OnPropertyChanged("OptionsFontsize");
+                base.OnPropertyChanged("SettingFontsize");
             }
         }
 
@@ -930,7 +930,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _settingMaxNumber = value;
-                base.OnPropertyChanged("OptionsMaxnumber");
+                base.OnPropertyChanged("SettingMaxnumber");
             }
         }
 
@@ -941,7 +941,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _backupImage = value;
-                base.OnPropertyChanged("BackupOff");
+                base.OnPropertyChanged("BackupImage");
             }
         }
 
@@ -1023,7 +1023,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _backupLog = value;
-                base.OnPropertyChanged("BackupAll");
+                base.OnPropertyChanged("BackupLog");
             }
         }
 
@@ -1033,7 +1033,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _backupLogFontName = value;
-                base.OnPropertyChanged("BackupAllFontname");
+                base.OnPropertyChanged("BackupLogFontname");
             }
         }
 
@@ -1043,7 +1043,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _backupLogFontSize = value;
-                base.OnPropertyChanged("BackupAllFontsize");
+                base.OnPropertyChanged("BackupLogFontsize");
             }
         }
 
@@ -1053,7 +1053,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _backupLogMaxNumber = value;
-                base.OnPropertyChanged("BackupAllMaxnumber");
+                base.OnPropertyChanged("BackupLogMaxnumber");
             }
         }
 
@@ -1228,7 +1228,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _studyList = value;
-                base.OnPropertyChanged("ImageList");
+                base.OnPropertyChanged("StudyList");
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _studyListFontName = value;
-                base.OnPropertyChanged("ImageListFontname");
+                base.OnPropertyChanged("StudyListFontname");
             }
         }
 
@@ -1248,7 +1248,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _studyListFontSize = value;
-                base.OnPropertyChanged("ImageListFontsize");
+                base.OnPropertyChanged("StudyListFontsize");
             }
         }
 
@@ -1258,7 +1258,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _studyListMaxNumber = value;
-                base.OnPropertyChanged("ImageListMaxnumber");
+                base.OnPropertyChanged("StudyListMaxnumber");
             }
         }
 

@@ -32,7 +32,7 @@ namespace BackupTool.ViewModel
 
         /// <summary>
         /// Setting this parses the text, refreshes the view model's dates, and then rewrites the
-        /// text in yyyy/MM/dd form.
+        /// text in yyyy/MM/dd form. Empty or unreadable text clears the date and the text.
         /// </summary>
         public String DateInput
         {
@@ -40,9 +40,7 @@ namespace BackupTool.ViewModel
             set
             {
                 _inputDate = value;
-                // DateTime.Parse throws FormatException on empty or unreadable text, so the date,
-                // the grid refresh and the notification below are all skipped.
-                _dateString = DateTime.Parse(_inputDate);
+                _dateString = DateTime.TryParse(_inputDate, out DateTime date) ? date : (DateTime?)null;
                 //DataGridを更新
                 _viewModel.CheckDates();
                 // The stored text is normalized after the grid refresh, so "2024-3-5" is read back
