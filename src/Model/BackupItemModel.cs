@@ -841,8 +841,8 @@ namespace BackupTool.Model
             string SelectQuery = "";
             if (Role != "User")
             {
-                startDate = ItemViewViewModel.StartDate.DateString;
-                endDate = ItemViewViewModel.EndDate.DateString;
+                startDate = ItemViewViewModel.StartDate.Date;
+                endDate = ItemViewViewModel.EndDate.Date;
                 SelectQuery = "Select STUDY_INSTANCE_UID, PERFORMED_PS_LID, PPS_START_DATE, PATIENT_ID, PATIENT_NAME_SINGLE, PATIENT_NAME_IDEO, PATIENT_NAME_PHONO, STUDY_DATE, STUDY_TIME, ACCESSION_NO, READED_IMAGE_COUNT ";
                 // The dates are wrapped in # as date literals and the range includes both ends. A
                 // null date leaves ## in the query.
@@ -1100,8 +1100,8 @@ namespace BackupTool.Model
                                     {
                                         if (DurationCheckState)
                                         {
-                                            if (ItemViewViewModel.StartDate.DateString != null)
-                                                if (ItemViewViewModel.EndDate.DateString != null)
+                                            if (ItemViewViewModel.StartDate.Date != null)
+                                                if (ItemViewViewModel.EndDate.Date != null)
                                                 {
                                                     AddAllFiletoListFilter(Sourcepath, strPath);
                                                     break;
@@ -1205,8 +1205,8 @@ namespace BackupTool.Model
                         // For example, 20240115_app.log gives 15 January 2024. It is kept when the
                         // date is within the start and end dates, inclusive.
                         sourceFileNameDate = new DateTime(year, month, date);
-                        startDate = ItemViewViewModel.StartDate.DateString;
-                        endDate = ItemViewViewModel.EndDate.DateString;
+                        startDate = ItemViewViewModel.StartDate.Date;
+                        endDate = ItemViewViewModel.EndDate.Date;
                         if (sourceFileNameDate >= startDate)
                             if (sourceFileNameDate <= endDate)
                             {
@@ -1281,8 +1281,8 @@ namespace BackupTool.Model
             {
                 if (DurationCheckState)
                 {
-                    if (ItemViewViewModel.StartDate.DateString != null)
-                        if (ItemViewViewModel.EndDate.DateString != null)
+                    if (ItemViewViewModel.StartDate.Date != null)
+                        if (ItemViewViewModel.EndDate.Date != null)
                         {
                             filePath = filename.Split('\\');
                             destfilename = filePath.Last();
@@ -1294,8 +1294,8 @@ namespace BackupTool.Model
                             month = Convert.ToInt16(sourceFileDate.Substring(4, 2));
                             date = Convert.ToInt16(sourceFileDate.Substring(6, 2));
                             sourceFileNameDate = new DateTime(year, month, date);
-                            startDate = ItemViewViewModel.StartDate.DateString;
-                            endDate = ItemViewViewModel.EndDate.DateString;
+                            startDate = ItemViewViewModel.StartDate.Date;
+                            endDate = ItemViewViewModel.EndDate.Date;
                             if (sourceFileNameDate >= startDate)
                                 if (sourceFileNameDate <= endDate)
                                 {

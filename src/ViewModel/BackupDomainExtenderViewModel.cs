@@ -459,9 +459,9 @@ namespace BackupTool.ViewModel
                     // If one is missing, the list stays unfilled until CheckDates runs.
                     if (_backupModel.DurationCheckState == true)
                     {
-                        if (this.StartDate.DateString != null)
+                        if (this.StartDate.Date != null)
                         {
-                            if (this.EndDate.DateString != null)
+                            if (this.EndDate.Date != null)
                             {
                                 _backupModel.PopulateImagesWithFilter();
                             }
@@ -551,9 +551,9 @@ namespace BackupTool.ViewModel
                 _backupModel.DurationCheckState = value;
                 if (_backupModel.DurationCheckState == true)
                 {
-                    if (this.StartDate.DateString != null)
+                    if (this.StartDate.Date != null)
                     {
-                        if (this.EndDate.DateString != null)
+                        if (this.EndDate.Date != null)
                         {
                             // Studies are reloaded through the filter, so the list reflects the
                             // range.
@@ -864,9 +864,9 @@ namespace BackupTool.ViewModel
         {
             if (DurationCheckState == true)
             {
-                if (this.StartDate.DateString != null)
+                if (this.StartDate.Date != null)
                 {
-                    if (this.EndDate.DateString != null)
+                    if (this.EndDate.Date != null)
                     {
                         if (StudyCheckState == true)
                         {

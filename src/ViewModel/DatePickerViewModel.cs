@@ -16,17 +16,17 @@ namespace BackupTool.ViewModel
 
         private bool _isEnabled;
         String _inputDate   = String.Empty;
-        DateTime? _dateString = null ;
+        DateTime? _date = null ;
 
         /// <summary>
         /// Setting this directly raises no change notification and does not refresh the grid.
         /// </summary>
-        public DateTime? DateString
+        public DateTime? Date
         {
-            get { return _dateString; }
+            get { return _date; }
             set
             {
-                _dateString = value;
+                _date = value;
             }
         }
 
@@ -40,12 +40,12 @@ namespace BackupTool.ViewModel
             set
             {
                 _inputDate = value;
-                _dateString = DateTime.TryParse(_inputDate, out DateTime date) ? date : (DateTime?)null;
+                _date = DateTime.TryParse(_inputDate, out DateTime date) ? date : (DateTime?)null;
                 //DataGridを更新
                 _viewModel.CheckDates();
                 // The stored text is normalized after the grid refresh, so "2024-3-5" is read back
                 // as "2024/03/05".
-                _inputDate = String.Format("{0:yyyy/MM/dd}", _dateString);
+                _inputDate = String.Format("{0:yyyy/MM/dd}", _date);
                 OnPropertyChanged("DateInput");
             }
         }
