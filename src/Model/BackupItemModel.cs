@@ -226,8 +226,7 @@ namespace BackupTool.Model
                 DeSerializeBackupSettingsXML();           
                 InitializePathValue();                
                 _accessDB = new DBAccessor(_applicationRootPath);
-                LocalizeDictionary localDictionary = new LocalizeDictionary();
-                localDictionary = LoadSetting();              
+                LocalizeDictionary localDictionary = LoadSetting();              
                 ItemViewViewModel = new BackupDomainExtenderViewModel(this, localDictionary);               
                 BackupView = new BackupItemView();
                 BackupView.DataContext = ItemViewViewModel;
@@ -281,19 +280,17 @@ namespace BackupTool.Model
         /// </summary>
         private LocalizeDictionary LoadSetting()
         {
-            PlatformSetting platformSetting = new PlatformSetting();
-            LocalizeDictionary localizeDictionary = new LocalizeDictionary();
+            PlatformSetting platformSetting;
+            LocalizeDictionary localizeDictionary;
             XmlSerializer serializer = new XmlSerializer(typeof(PlatformSetting));
             using (TextReader reader = new StreamReader(_applicationRootPath + "\\Config\\System\\Platform\\System\\Platform\\PlatformSetting.xml"))
             {
                 platformSetting = (PlatformSetting)serializer.Deserialize(reader);
             }
             String filePath = _applicationRootPath + "\\Config\\System\\Platform\\System\\Language\\" + platformSetting.Locale + "\\BackupDomainExtender.xml";
-            FileStream fs = null;
-            XmlSerializer localizedSerializer = null;
-            using (fs = new FileStream(filePath, FileMode.Open))
+            using (FileStream fs = new FileStream(filePath, FileMode.Open))
             {
-                localizedSerializer = new XmlSerializer(typeof(LocalizeDictionary));
+                XmlSerializer localizedSerializer = new XmlSerializer(typeof(LocalizeDictionary));
                 localizeDictionary = (LocalizeDictionary)localizedSerializer.Deserialize(fs);
             }
             return localizeDictionary;
@@ -328,7 +325,7 @@ namespace BackupTool.Model
             }
             catch (Exception ex)
             {
-                FilesNotCopied.Add(zipfilepath + "-" + ex.Message.ToString());
+                FilesNotCopied.Add(zipfilepath + "-" + ex.Message);
                 return -1;
             }
 
@@ -449,7 +446,7 @@ namespace BackupTool.Model
                 }
                 catch (Exception ex)
                 {
-                    FilesNotCopied.Add(file.FullName + "-" + ex.Message.ToString());
+                    FilesNotCopied.Add(file.FullName + "-" + ex.Message);
                 }
             }
         }
@@ -1070,7 +1067,7 @@ namespace BackupTool.Model
                         strLine1 = readCSV.ReadLine();
                         strLine = strLine1.Split(',');
                         strType = strLine[0];
-                        strPath = strLine[1].ToString();
+                        strPath = strLine[1];
 
                         if (strPath.Contains("Hippa"))
                         {
@@ -1364,14 +1361,14 @@ namespace BackupTool.Model
                     }
                     catch (Exception ex)
                     {
-                        FilesNotCopied.Add(File.Sourcepath + "-" + ex.Message.ToString());
+                        FilesNotCopied.Add(File.Sourcepath + "-" + ex.Message);
                     }
                 }
 
             }
             catch (Exception ex)
             {
-                FilesNotCopied.Add(sourcepath + "-" + ex.Message.ToString()); /* VS98 #538 */
+                FilesNotCopied.Add(sourcepath + "-" + ex.Message); /* VS98 #538 */
             }
 
 

@@ -268,8 +268,7 @@ namespace BackupTool.Model
             List<string> studyIDs = new List<string>();
 
             _studyID = string.Empty;
-            DataTable patientInfoTable = new DataTable();
-            patientInfoTable = patientTable.Clone();
+            DataTable patientInfoTable = patientTable.Clone();
 
             foreach (DataRow row in patientTable.Rows)
             {
@@ -449,7 +448,6 @@ namespace BackupTool.Model
         public DataTable ReadDB(string query, string tableName, bool deletePersonal)
         {
             string str = string.Empty;
-            string searchStr = string.Empty;
             DataTable outTable = new DataTable(tableName);
             outTable.Locale = CultureInfo.InvariantCulture;
 
@@ -540,7 +538,6 @@ namespace BackupTool.Model
         public DataTable ReadDB(string query, string tableName, bool deletePersonal, string searchKey, out List<int> keyValue)
         {
             string str = string.Empty;
-            string searchStr = string.Empty;
             keyValue = new List<int>();
             DataTable outTable = new DataTable(tableName);
             outTable.Locale = CultureInfo.InvariantCulture;

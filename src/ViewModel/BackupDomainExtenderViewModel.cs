@@ -794,19 +794,19 @@ namespace BackupTool.ViewModel
         {
             if ((OptionCheckState == false) && (DataCheckState == false) && (LogCheckState == false) && (StudyCheckState == false))
             {
-                MessageBoxResult result = System.Windows.MessageBox.Show(SelectTypeMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                System.Windows.MessageBox.Show(SelectTypeMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
             // Only an empty or null path is rejected here. A typed path is not checked for
             // existence.
             if (string.IsNullOrEmpty(DestinationPath))
             {
-                MessageBoxResult result = System.Windows.MessageBox.Show(SaveLocationMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                System.Windows.MessageBox.Show(SaveLocationMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
             if ((StudyCheckState == true) && (SelectedStudy.Count == 0))
             {
-                MessageBoxResult result = System.Windows.MessageBox.Show(SelectStudyMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
+                System.Windows.MessageBox.Show(SelectStudyMessage, MessageBoxTitle, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
             // Stores the path in the model before asking for confirmation. A cancel still leaves
